@@ -133,4 +133,12 @@ namespace UC_Sound_Tune
             return tmp_Event;
         }
     }
+
+    /// <summary>
+    /// Power event read from a WMI event's EventType.
+    /// </summary>
+    public enum PowerEvent
+    {
+        Unknow
+    }
 }

@@ -19,13 +19,10 @@ using System.Diagnostics.Eventing.Reader;
 using CS_CommonAPI;
 
 using System.Management;
-using static CS_CommonAPI.C_CMD_Process;
 using System.Security.Cryptography;
-using static CS_CommonAPI.CallWmiMethod;
 using Windows.System;
 using Image = System.Windows.Controls.Image;
 using UserControl = System.Windows.Controls.UserControl;
-using static CS_CommonAPI.C_CMD_REG;
 
 namespace UC_Sound_Tune
 {

@@ -133,7 +133,7 @@ namespace UC_Sound_Tune
                     case 9: ImgDictionary.Source = new Uri(String.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/CreateCenter.xaml"), UriKind.RelativeOrAbsolute); break;
                     case 10: ImgDictionary.Source = new Uri(String.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/MonsterHunter.xaml"), UriKind.RelativeOrAbsolute); break;
                     case 11: ImgDictionary.Source = new Uri(String.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/STALKER.xaml"), UriKind.RelativeOrAbsolute); break;
-                    case 12: ImgDictionary.Source = new Uri(String.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/Img/ToyStory.xaml"), UriKind.RelativeOrAbsolute); break;
+                    case 12: ImgDictionary.Source = new Uri(String.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/ToyStory.xaml"), UriKind.RelativeOrAbsolute); break;
                     case 13: ImgDictionary.Source = new Uri(String.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/CreateCenter.xaml"), UriKind.RelativeOrAbsolute); break;
                     case 22: ImgDictionary.Source = new Uri(String.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/CreateCenter.xaml"), UriKind.RelativeOrAbsolute); break;
                     default: ImgDictionary.Source = new Uri(String.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/Gaming.xaml"), UriKind.RelativeOrAbsolute); break;

@@ -7,12 +7,8 @@ using System.Windows.Controls;
 using System.Threading;
 
 using CS_CommonAPI;
-using CS_CommonAPI.CommonData;
-using CS_CommonAPI.Struct;
 using CS_CommonAPI.Enum;
-using CS_CommonAPI.EX_Class;
-using CS_CommonAPI.ExternalData;
-using CS_CommonAPI.UC_MessageBox;
+using UC_Sound_Tune;
 
 namespace UC_Dynamic
 {
