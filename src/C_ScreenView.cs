@@ -51,9 +51,9 @@ namespace UC_Sound_Tune
                 // (0,0) means "center in the work area" rather than a real top-left position.
                 if (In_Left == 0 && In_Top == 0)
                 {
-                    // Before layout has run the actual size can be unusable, so centering is
+                    // Before layout has run the actual size is still zero, so centering is
                     // skipped in that case.
-                    if ((double.IsNaN(In_Window.ActualWidth) == false) && (double.IsNaN(In_Window.ActualHeight) == false))
+                    if ((In_Window.ActualWidth > 0) && (In_Window.ActualHeight > 0))
                     {
                         In_Window.Left = (SystemParameters.WorkArea.Width - In_Window.ActualWidth) / 2;
                         In_Window.Top = (SystemParameters.WorkArea.Height - In_Window.ActualHeight) / 2;

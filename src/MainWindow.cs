@@ -96,10 +96,9 @@ namespace UC_Sound_Tune
                         isTwoMic = false;
                     }
 
-                    // In this branch isProUI can be false even though the Pro grid is shown, when
-                    // the board is in neither mic list. UserControl_Loaded then takes the classic
-                    // path with the Pro grid visible.
-                    isProUI = isTwoMic || isThrMic;
+                    // The Pro grid is shown here even when the board is in neither mic list, so the
+                    // Pro path is taken in every case.
+                    isProUI = true;
 
                     comboBox_Mic_Pro.SelectionChanged += ComboBox_Mic_Pro_SelectionChanged;
                     comboBox_Spe_Pro.SelectionChanged += ComboBox_Spe_Pro_SelectionChanged;
@@ -405,7 +404,7 @@ namespace UC_Sound_Tune
                     MLG_Title_Image.Visibility = Visibility.Visible;
                     MLG_Title_Image.Source = TryFindResource("PNG_DCv2_title_icon") as BitmapImage;
                     MH_Title_Image.Visibility = Visibility.Collapsed;
-                    MH_Title_Image_Pro.Source = null;
+                    MH_Title_Image.Source = null;
                     MH_Title_Image_Pro.Visibility = Visibility.Collapsed;
                     MH_Title_Image_Pro.Source = null;
                     img_Banner.Source = TryFindResource("PNG_DCv2_Banner") as BitmapImage;
@@ -622,7 +621,9 @@ namespace UC_Sound_Tune
                 }
             }
             catch (Exception ex)
-            { }
+            {
+                MainData.WriteErrorLog($"UserControl_Loaded failed: {ex}");
+            }
         }
 
         #region ApplyConferenceOptionVisibility
@@ -1075,7 +1076,7 @@ namespace UC_Sound_Tune
 
                     // Classic and Pro UIs use different combo boxes. Only the set that is visible
                     // is rebuilt.
-                    if (isThrMic == false && isTwoMic == false)
+                    if (isProUI == false)
                     {
                         // The combo boxes belong to the UI thread. This handler is raised from a
                         // WMI watcher, so the rebuild is marshalled through the dispatcher.

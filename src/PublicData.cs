@@ -217,7 +217,11 @@ namespace UC_Sound_Tune
         }
         public void MapToContent(string DisplayName, Grid Grid_Content)
         {
-            Grid_Content.Children.Add(DataCenter._Power_Audio);
+            // The panel exists only after MainEntry found the component installed.
+            if (DataCenter._Power_Audio != null)
+            {
+                Grid_Content.Children.Add(DataCenter._Power_Audio);
+            }
         }
         public void Release()
         {
@@ -242,7 +246,7 @@ namespace UC_Sound_Tune
                 Application.Current.Resources.MergedDictionaries.Remove(dictionaryList[i]);
             }
             // Dropping the panel reference makes the next MainEntry build a new UC_Power_Audio;
-            // MapToContent before then would add null.
+            // MapToContent before then adds nothing.
             DataCenter._Power_Audio = null;
         }
         #endregion

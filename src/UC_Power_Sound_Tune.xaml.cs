@@ -141,8 +141,7 @@ namespace UC_Sound_Tune
             }
             catch (Exception)
             {
-                // The fallback URI is marked Relative even though it is a full pack URI.
-                ImgDictionary.Source = new Uri("pack://application:,,,/UC_Sound Tune;Component/Resources/Gaming.xaml", UriKind.Relative);
+                ImgDictionary.Source = new Uri("pack://application:,,,/UC_Sound Tune;Component/Resources/Gaming.xaml", UriKind.RelativeOrAbsolute);
             }
             Application.Current.Resources.MergedDictionaries.Add(ImgDictionary);
         }
