@@ -156,7 +156,8 @@ namespace UC_Dynamic
         /// <param name="Grid_Content">UI半的承载容器。</param>
         public void MapToContent(string DisplayName, Grid Grid_Content)
         {
-            // UI界面加入自定义的控件。MainEntry creates it only when the component is installed.
+            // UI界面加入自定义的控件。
+            // MainEntry creates it only when the component is installed.
             if (DataCenter._Power_Audio != null)
             {
                 Grid_Content.Children.Add(DataCenter._Power_Audio);
