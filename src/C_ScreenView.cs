@@ -1,5 +1,4 @@
 using System.Windows;
-using System.Windows.Media;
 
 namespace UC_Sound_Tune
 {

@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Management;
 
 namespace UC_Sound_Tune

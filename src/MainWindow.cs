@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Runtime;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
@@ -9,19 +7,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
-using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
-using Windows.ApplicationModel;
-using System.Media;
 using System.Windows.Input;
 using Microsoft.Win32;
-using System.Diagnostics.Eventing.Reader;
-using CS_CommonAPI;
-
 using System.Management;
-using System.Security.Cryptography;
-using Windows.System;
-using Image = System.Windows.Controls.Image;
 using UserControl = System.Windows.Controls.UserControl;
 
 namespace UC_Sound_Tune

@@ -3,9 +3,7 @@ using CS_CommonAPI;
 using System.Windows;
 using Microsoft.Win32;
 using System.Windows.Controls;
-using System.Text;
 using System.Linq;
-using System.Management;
 using System.Collections.Generic;
 
 namespace UC_Sound_Tune

@@ -1,8 +1,5 @@
-using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
-using System.Diagnostics.Eventing.Reader;
-using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Windows;

@@ -1,12 +1,8 @@
 using CS_CommonAPI;
 using System;
 using System.Collections.Generic;
-using System.Management;
 using System.Runtime.Serialization;
-using System.Runtime.Serialization.Json;
 using System.Text;
-using System.Windows;
-using System.Windows.Controls;
 
 namespace UC_Sound_Tune
 {
