@@ -1381,7 +1381,7 @@ namespace UC_Sound_Tune
                     MainData.SetRegKey("Sound Tune", "Overwolf", "", RegistryValueKind.String);
                 });
             }
-            catch (Exception esn_ex)
+            catch (Exception)
             {
             }
         }

@@ -296,7 +296,7 @@ namespace UC_Dynamic
                     // array size negative or makes ToUInt32 throw.
                     byte[] TempArray = new byte[SourceData.Length - 8];
                     Array.Copy(SourceData, 8, TempArray, 0, TempArray.Length);                    
-                    DataCenter.PlatformInfo.DisplayLCID = (UInt32)BitConverter.ToUInt32(TempArray, 0);
+                    DataCenter.PlatformInfo.DisplayLCID = BitConverter.ToUInt32(TempArray, 0);
                     // Called for its side effect: it rewrites DataCenter.DisplayName for the new
                     // LCID; the returned array is not used here.
                     DisplayName();
