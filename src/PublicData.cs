@@ -268,7 +268,7 @@ namespace UC_Sound_Tune
                     // First throws InvalidOperationException when no Resources dictionary of this
                     // assembly is merged; the catch then appends the theme instead of replacing
                     // it, so a missing slot is still filled.
-                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(System.Linq.Enumerable.First(Application.Current.Resources.MergedDictionaries, X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
+                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(Application.Current.Resources.MergedDictionaries.First(X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
                     // IndexOf on the element that First just returned cannot give -1 here, so this
                     // guard never skips; the missing case arrives as an exception.
                     if (Index != -1)
@@ -281,7 +281,7 @@ namespace UC_Sound_Tune
                 {
                     //Create
                     int Index = -1;
-                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(System.Linq.Enumerable.First(Application.Current.Resources.MergedDictionaries, X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
+                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(Application.Current.Resources.MergedDictionaries.First(X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
                     if (Index != -1)
                     {
                         RD.Source = new System.Uri(string.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/CreateCenter.xaml"), UriKind.RelativeOrAbsolute);
@@ -291,7 +291,7 @@ namespace UC_Sound_Tune
                 else if (DataCenter.PlatformInfo.UI_Platform == 15)//MLG1.0-Light
                 {
                     int Index = -1;
-                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(System.Linq.Enumerable.First(Application.Current.Resources.MergedDictionaries, X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
+                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(Application.Current.Resources.MergedDictionaries.First(X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
                     if (Index != -1)
                     {
                         RD.Source = new System.Uri(string.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/MLG_S_Light.xaml"), UriKind.RelativeOrAbsolute);
@@ -301,7 +301,7 @@ namespace UC_Sound_Tune
                 else if (DataCenter.PlatformInfo.UI_Platform == 16)//MLG1.0-Dark
                 {
                     int Index = -1;
-                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(System.Linq.Enumerable.First(Application.Current.Resources.MergedDictionaries, X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
+                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(Application.Current.Resources.MergedDictionaries.First(X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
                     if (Index != -1)
                     {
                         RD.Source = new System.Uri(string.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/MLG_S_Dark.xaml"), UriKind.RelativeOrAbsolute);
@@ -311,7 +311,7 @@ namespace UC_Sound_Tune
                 else if (DataCenter.PlatformInfo.UI_Platform == 3)//EVA-Dark
                 {
                     int Index = -1;
-                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(System.Linq.Enumerable.First(Application.Current.Resources.MergedDictionaries, X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
+                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(Application.Current.Resources.MergedDictionaries.First(X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
                     if (Index != -1)
                     {
                         RD.Source = new System.Uri(string.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/EVA_Dark.xaml"), UriKind.RelativeOrAbsolute);
@@ -321,7 +321,7 @@ namespace UC_Sound_Tune
                 else if (DataCenter.PlatformInfo.UI_Platform == 4)//EVA-Light
                 {
                     int Index = -1;
-                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(System.Linq.Enumerable.First(Application.Current.Resources.MergedDictionaries, X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
+                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(Application.Current.Resources.MergedDictionaries.First(X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
                     if (Index != -1)
                     {
                         RD.Source = new System.Uri(string.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/EVA_Light.xaml"), UriKind.RelativeOrAbsolute);
@@ -331,7 +331,7 @@ namespace UC_Sound_Tune
                 else if (DataCenter.PlatformInfo.UI_Platform == 7)//HighContrast
                 {
                     int Index = -1;
-                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(System.Linq.Enumerable.First(Application.Current.Resources.MergedDictionaries, X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
+                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(Application.Current.Resources.MergedDictionaries.First(X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
                     if (Index != -1)
                     {
                         RD.Source = new System.Uri(string.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/HighContrast.xaml"), UriKind.RelativeOrAbsolute);
@@ -341,7 +341,7 @@ namespace UC_Sound_Tune
                 else if (DataCenter.PlatformInfo.UI_Platform == 8)//AMG
                 {
                     int Index = -1;
-                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(System.Linq.Enumerable.First(Application.Current.Resources.MergedDictionaries, X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
+                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(Application.Current.Resources.MergedDictionaries.First(X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
                     if (Index != -1)
                     {
                         RD.Source = new System.Uri(string.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/AMG.xaml"), UriKind.RelativeOrAbsolute);
@@ -351,7 +351,7 @@ namespace UC_Sound_Tune
                 else if (DataCenter.PlatformInfo.UI_Platform == 9)//Create
                 {
                     int Index = -1;
-                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(System.Linq.Enumerable.First(Application.Current.Resources.MergedDictionaries, X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
+                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(Application.Current.Resources.MergedDictionaries.First(X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
                     if (Index != -1)
                     {
                         RD.Source = new System.Uri(string.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/CreateCenter.xaml"), UriKind.RelativeOrAbsolute);
@@ -361,7 +361,7 @@ namespace UC_Sound_Tune
                 else if (DataCenter.PlatformInfo.UI_Platform == 10)//MHW
                 {
                     int Index = -1;
-                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(System.Linq.Enumerable.First(Application.Current.Resources.MergedDictionaries, X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
+                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(Application.Current.Resources.MergedDictionaries.First(X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
                     if (Index != -1)
                     {
                         RD.Source = new System.Uri(string.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/MonsterHunter.xaml"), UriKind.RelativeOrAbsolute);
@@ -371,7 +371,7 @@ namespace UC_Sound_Tune
                 else if (DataCenter.PlatformInfo.UI_Platform == 11)//STALKER
                 {
                     int Index = -1;
-                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(System.Linq.Enumerable.First(Application.Current.Resources.MergedDictionaries, X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
+                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(Application.Current.Resources.MergedDictionaries.First(X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
                     if (Index != -1)
                     {
                         RD.Source = new System.Uri(string.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/STALKER.xaml"), UriKind.RelativeOrAbsolute);
@@ -381,7 +381,7 @@ namespace UC_Sound_Tune
                 else if (DataCenter.PlatformInfo.UI_Platform == 12)//Toy Story
                 {
                     int Index = -1;
-                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(System.Linq.Enumerable.First(Application.Current.Resources.MergedDictionaries, X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
+                    Index = Application.Current.Resources.MergedDictionaries.IndexOf(Application.Current.Resources.MergedDictionaries.First(X => X.Source != null && Convert.ToString(X.Source).Contains("pack://application:,,,/UC_Sound Tune;Component/Resources/")));
                     if (Index != -1)
                     {
                         RD.Source = new System.Uri(string.Format("pack://application:,,,/UC_Sound Tune;Component/Resources/ToyStory.xaml"), UriKind.RelativeOrAbsolute);
