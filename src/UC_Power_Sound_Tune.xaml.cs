@@ -47,10 +47,10 @@ namespace UC_Sound_Tune
                         {
                             // An empty payload asks the service to create the missing Overwolf
                             // value before it is watched.
-                            byte[] dCMD_Pro_Set_WriteLog = UTF8Encoding.UTF8.GetBytes("");
-                            byte[] data = new byte[MainData.CMD_UI_Set_Overwolf.Length + dCMD_Pro_Set_WriteLog.Length];
+                            byte[] dCMD_Pro_Set_Overwolf = UTF8Encoding.UTF8.GetBytes("");
+                            byte[] data = new byte[MainData.CMD_UI_Set_Overwolf.Length + dCMD_Pro_Set_Overwolf.Length];
                             Buffer.BlockCopy(MainData.CMD_UI_Set_Overwolf, 0, data, 0, MainData.CMD_UI_Set_Overwolf.Length);
-                            Buffer.BlockCopy(dCMD_Pro_Set_WriteLog, 0, data, MainData.CMD_UI_Set_Overwolf.Length, dCMD_Pro_Set_WriteLog.Length);
+                            Buffer.BlockCopy(dCMD_Pro_Set_Overwolf, 0, data, MainData.CMD_UI_Set_Overwolf.Length, dCMD_Pro_Set_Overwolf.Length);
                             CS_CommonAPI.C_Client.SendData(DataCenter.ComponentID, data);
                         }
 

@@ -56,10 +56,10 @@ namespace UC_Sound_Tune
             // part makes the fields ambiguous. Kind is not sent.
             RegInfo = KeyPath + ";" + KeyName + ";" + KeyValue.ToString();
 
-            byte[] dCMD_Pro_Set_WriteLog = UTF8Encoding.UTF8.GetBytes(RegInfo);
-            byte[] data = new byte[CMD_UI_Set_RegKey.Length + dCMD_Pro_Set_WriteLog.Length];
+            byte[] dCMD_Pro_Set_RegKey = UTF8Encoding.UTF8.GetBytes(RegInfo);
+            byte[] data = new byte[CMD_UI_Set_RegKey.Length + dCMD_Pro_Set_RegKey.Length];
             Buffer.BlockCopy(CMD_UI_Set_RegKey, 0, data, 0, CMD_UI_Set_RegKey.Length);
-            Buffer.BlockCopy(dCMD_Pro_Set_WriteLog, 0, data, CMD_UI_Set_RegKey.Length, dCMD_Pro_Set_WriteLog.Length);
+            Buffer.BlockCopy(dCMD_Pro_Set_RegKey, 0, data, CMD_UI_Set_RegKey.Length, dCMD_Pro_Set_RegKey.Length);
             C_Client.SendData(DataCenter.ComponentID, data);
         }
         public static void Set_AI_Engine(object KeyValue, Microsoft.Win32.RegistryValueKind Kind)
@@ -68,10 +68,10 @@ namespace UC_Sound_Tune
             // Only the value text goes out; Kind is not used.
             RegInfo = KeyValue.ToString();
 
-            byte[] dCMD_Pro_Set_WriteLog = UTF8Encoding.UTF8.GetBytes(RegInfo);
-            byte[] data = new byte[CMD_UI_Set_AI_Engine.Length + dCMD_Pro_Set_WriteLog.Length];
+            byte[] dCMD_Pro_Set_AI_Engine = UTF8Encoding.UTF8.GetBytes(RegInfo);
+            byte[] data = new byte[CMD_UI_Set_AI_Engine.Length + dCMD_Pro_Set_AI_Engine.Length];
             Buffer.BlockCopy(CMD_UI_Set_AI_Engine, 0, data, 0, CMD_UI_Set_AI_Engine.Length);
-            Buffer.BlockCopy(dCMD_Pro_Set_WriteLog, 0, data, CMD_UI_Set_AI_Engine.Length, dCMD_Pro_Set_WriteLog.Length);
+            Buffer.BlockCopy(dCMD_Pro_Set_AI_Engine, 0, data, CMD_UI_Set_AI_Engine.Length, dCMD_Pro_Set_AI_Engine.Length);
             C_Client.SendData(DataCenter.ComponentID, data);
         }
 
@@ -81,10 +81,10 @@ namespace UC_Sound_Tune
         public static string GetComboBoxList(int type)
         {
             // The type number goes as decimal text, not a binary int.
-            byte[] dCMD_Pro_Get_IsSupport = UTF8Encoding.UTF8.GetBytes(type.ToString());
-            byte[] data = new byte[CMD_UI_Get_ComboBoxList.Length + dCMD_Pro_Get_IsSupport.Length];
+            byte[] dCMD_Pro_Get_ComboBoxList = UTF8Encoding.UTF8.GetBytes(type.ToString());
+            byte[] data = new byte[CMD_UI_Get_ComboBoxList.Length + dCMD_Pro_Get_ComboBoxList.Length];
             Buffer.BlockCopy(CMD_UI_Get_ComboBoxList, 0, data, 0, CMD_UI_Get_ComboBoxList.Length);
-            Buffer.BlockCopy(dCMD_Pro_Get_IsSupport, 0, data, CMD_UI_Get_ComboBoxList.Length, dCMD_Pro_Get_IsSupport.Length);
+            Buffer.BlockCopy(dCMD_Pro_Get_ComboBoxList, 0, data, CMD_UI_Get_ComboBoxList.Length, dCMD_Pro_Get_ComboBoxList.Length);
             byte[] rData = C_Client.SendData(DataCenter.ComponentID, data);
 
             string Return = UTF8Encoding.UTF8.GetString(rData);
