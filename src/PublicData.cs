@@ -153,10 +153,10 @@ namespace UC_Sound_Tune
                             // Only an entry whose Component is exactly "Sound Tune" supplies the
                             // instruction link; a blank InstructionURL falls back to the built-in
                             // default.
-                            int A = DataCenter.PackageData.DefinePackage.FindIndex(x => x.Component.Equals("Sound Tune"));
-                            if (A > -1 && !string.IsNullOrWhiteSpace(DataCenter.PackageData.DefinePackage[A].InstructionURL))
+                            int PackageIndex = DataCenter.PackageData.DefinePackage.FindIndex(x => x.Component.Equals("Sound Tune"));
+                            if (PackageIndex > -1 && !string.IsNullOrWhiteSpace(DataCenter.PackageData.DefinePackage[PackageIndex].InstructionURL))
                             {
-                                DataCenter.ST_URL = DataCenter.PackageData.DefinePackage[A].InstructionURL;
+                                DataCenter.ST_URL = DataCenter.PackageData.DefinePackage[PackageIndex].InstructionURL;
                             }
                             else//若沒有抓到設定檔則沿用原始定義
                             {
