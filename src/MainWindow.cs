@@ -112,13 +112,13 @@ namespace UC_Sound_Tune
                         Grid_Pro_UI.Visibility = Visibility.Collapsed;
                         this.Hyperlink_URL.NavigateUri = new Uri(DataCenter.ST_URL);
 
-                        string str_UL;
-                        str_UL = CS_CommonAPI.C_Registry.GetKeyValue(@"Component\Sound Tune", "EnabledUL");
-                        if (!string.IsNullOrEmpty(str_UL))
+                        string str_Enabled;
+                        str_Enabled = CS_CommonAPI.C_Registry.GetKeyValue(@"Component\Sound Tune", "EnabledUL");
+                        if (!string.IsNullOrEmpty(str_Enabled))
                         {
                             // Only the text "true" in any case turns a feature on. A missing,
                             // empty or other value is sent to the service as off.
-                            if (str_UL.ToLower() == "true")
+                            if (str_Enabled.ToLower() == "true")
                             {
                                 ckbUL.IsChecked = true;
                                 // The sub-option checkbox is enabled only while its parent switch
@@ -137,10 +137,10 @@ namespace UC_Sound_Tune
                             MainData.SetULState(false);
                         }
 
-                        str_UL = CS_CommonAPI.C_Registry.GetKeyValue(@"Component\Sound Tune", "EnabledWisper");
-                        if (!string.IsNullOrEmpty(str_UL))
+                        str_Enabled = CS_CommonAPI.C_Registry.GetKeyValue(@"Component\Sound Tune", "EnabledWisper");
+                        if (!string.IsNullOrEmpty(str_Enabled))
                         {
-                            if (str_UL.ToLower() == "true")
+                            if (str_Enabled.ToLower() == "true")
                             {
                                 ckbUL_Wisper.IsChecked = true;
                                 MainData.SetWisperState(true);
@@ -155,10 +155,10 @@ namespace UC_Sound_Tune
                             MainData.SetWisperState(false);
                         }
 
-                        str_UL = CS_CommonAPI.C_Registry.GetKeyValue(@"Component\Sound Tune", "EnabledDL");
-                        if (!string.IsNullOrEmpty(str_UL))
+                        str_Enabled = CS_CommonAPI.C_Registry.GetKeyValue(@"Component\Sound Tune", "EnabledDL");
+                        if (!string.IsNullOrEmpty(str_Enabled))
                         {
-                            if (str_UL.ToLower() == "true")
+                            if (str_Enabled.ToLower() == "true")
                             {
                                 ckbDL.IsChecked = true;
                                 ckbDL_ListenNormalize.IsEnabled = true;
@@ -175,10 +175,10 @@ namespace UC_Sound_Tune
                             MainData.SetDLState(false);
                         }
 
-                        str_UL = CS_CommonAPI.C_Registry.GetKeyValue(@"Component\Sound Tune", "EnabledListenNormalize");
-                        if (!string.IsNullOrEmpty(str_UL))
+                        str_Enabled = CS_CommonAPI.C_Registry.GetKeyValue(@"Component\Sound Tune", "EnabledListenNormalize");
+                        if (!string.IsNullOrEmpty(str_Enabled))
                         {
-                            if (str_UL.ToLower() == "true")
+                            if (str_Enabled.ToLower() == "true")
                             {
                                 ckbDL_ListenNormalize.IsChecked = true;
                                 MainData.SetListenNormalizeState(true);
@@ -236,10 +236,10 @@ namespace UC_Sound_Tune
                             }
                         });
 
-                        string str_councomlist;
+                        string str_ComboBoxList;
                         int iCombSelect;
 
-                        str_councomlist = MainData.GetComboBoxList(2);
+                        str_ComboBoxList = MainData.GetComboBoxList(2);
                         iCombSelect = -1;
                         // A missing or non-numeric stored index leaves -1, which selects nothing.
                         try
@@ -253,9 +253,9 @@ namespace UC_Sound_Tune
                         ComboBox_Mic.SelectionChanged += ComboBox_Mic_SelectionChanged;
                         // A list of one character or less is treated as having no devices. The Pro
                         // path's Get_Pro_Device only checks for an empty string.
-                        if (str_councomlist.Length > 1)
+                        if (str_ComboBoxList.Length > 1)
                         {
-                            string[] devices = str_councomlist.Split(',');
+                            string[] devices = str_ComboBoxList.Split(',');
                             int i;
                             for (i = 0; i < devices.Length; i++)
                             {
@@ -295,7 +295,7 @@ namespace UC_Sound_Tune
                             this.tbxMicTips.Visibility = Visibility.Collapsed;
                         }
 
-                        str_councomlist = MainData.GetComboBoxList(1);
+                        str_ComboBoxList = MainData.GetComboBoxList(1);
                         iCombSelect = -1;
                         try
                         {
@@ -304,9 +304,9 @@ namespace UC_Sound_Tune
                         catch
                         { }
                         ComboBox_Spe.SelectionChanged += ComboBox_Spe_SelectionChanged;
-                        if (str_councomlist.Length > 1)
+                        if (str_ComboBoxList.Length > 1)
                         {
-                            string[] devices = str_councomlist.Split(',');
+                            string[] devices = str_ComboBoxList.Split(',');
                             int i;
                             for (i = 0; i < devices.Length; i++)
                             {
@@ -780,9 +780,9 @@ namespace UC_Sound_Tune
 
                 MainData.SetComboBoxSpeSelect(ComboBox_Spe.SelectedIndex);
             }
-            catch (Exception Esi_ex)
+            catch (Exception ex)
             {
-                MainData.WriteErrorLog("Spe combo selected catch: " + Esi_ex.Message);
+                MainData.WriteErrorLog("Spe combo selected catch: " + ex.Message);
             }
         }
         #endregion
@@ -802,9 +802,9 @@ namespace UC_Sound_Tune
                 MainData.SetComboBoxMicSelect(ComboBox_Mic.SelectedIndex);
 
             }
-            catch (Exception Emi_ex)
+            catch (Exception ex)
             {
-                MainData.WriteErrorLog("Mic combo selected catch: " + Emi_ex.Message);
+                MainData.WriteErrorLog("Mic combo selected catch: " + ex.Message);
             }
         }
         #endregion
@@ -1949,9 +1949,9 @@ namespace UC_Sound_Tune
                 MainData.SetComboBoxSpeSelect(comboBox_Spe_Pro.SelectedIndex);
 
             }
-            catch (Exception Esi_ex)
+            catch (Exception ex)
             {
-                MainData.WriteErrorLog("Spe combo selected catch: " + Esi_ex.Message);
+                MainData.WriteErrorLog("Spe combo selected catch: " + ex.Message);
             }
         }
 
@@ -1991,9 +1991,9 @@ namespace UC_Sound_Tune
                     this.SP_TwoMicFunc.Visibility = Visibility.Collapsed;
                 }
             }
-            catch (Exception esi_ex)
+            catch (Exception ex)
             {
-                MainData.WriteErrorLog("Mic combo selected catch: " + esi_ex.Message);
+                MainData.WriteErrorLog("Mic combo selected catch: " + ex.Message);
             }
         }
 
