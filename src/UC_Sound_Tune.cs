@@ -104,8 +104,7 @@ namespace UC_Sound_Tune
             Buffer.BlockCopy(dCMD_Pro_Get_Index, 0, data, CMD_UI_Get_ComboBoxSelectIndex.Length, dCMD_Pro_Get_Index.Length);
             byte[] rData = C_Client.SendData(DataCenter.ComponentID, data);
 
-            string Return = UTF8Encoding.UTF8.GetString(rData);
-            return Return;
+            return UTF8Encoding.UTF8.GetString(rData);
         }
 
         /// <summary>
@@ -194,8 +193,7 @@ namespace UC_Sound_Tune
             Buffer.BlockCopy(dCMD_UI_Puts_MicIsInternal, 0, data, CMD_Pro_Get_Mic_Is_Internal.Length, dCMD_UI_Puts_MicIsInternal.Length);
             byte[] rData = C_Client.SendData(DataCenter.ComponentID, data);
 
-            string Return = UTF8Encoding.UTF8.GetString(rData);
-            return Return;
+            return UTF8Encoding.UTF8.GetString(rData);
         }
     }
     /// <summary>
